@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class NextLevelTruck : MonoBehaviour
+{
+    public GameObject fakeBox;
+    public CharacterController truck;
+    public string NextLevel;
+    public Vector3 Leaving;
+
+    public bool winTruck;
+    public GameObject winText;
+
+    void Start()
+    {
+        // Leaving is overwritten here, so any value set in the Inspector is ignored.
+        Leaving = new Vector3(1, 1, 1);
+        winText.SetActive(false);
+    }
+
+    void Update()
+    {
+       
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.CompareTag("Player") && winTruck == false) 
+        {
+            other.gameObject.SetActive(false);
+
+            fakeBox.SetActive(true);
+
+            truck.Move(Leaving);
+            // The scene loads immediately on the next line, so this delayed call does not get to
+            // run in the scene.
+            Invoke("LoadLevel2", 5);
+            LoadNextLevel();
+
+        } else if (other.gameObject.CompareTag("Player") && winTruck == true) 
+        {
+            other.gameObject.SetActive(false);
+
+            fakeBox.SetActive(true);
+
+            truck.Move(Leaving);
+
+             
+        }
+    }
+
+    public void LoadNextLevel()
+    {
+       SceneManager.LoadScene(NextLevel);
+    }
+
+    public void LoadWinText()
+    {
+        winText.gameObject.SetActive(true);
+    }
+}
