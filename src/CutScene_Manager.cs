@@ -99,9 +99,7 @@ public class CutScene_Manager : MonoBehaviour
             Invoke("SetHUD_Active", 25.0f);
             Invoke("SetMeInactive", 25.01f);
         }
-        // Scene names are compared exactly, case included, so this must match the scene's
-        // lowercase name.
-        if (thisScene.name == "level4")
+        if (thisScene.name == "Level4")
         {
             SetHUD_Not_Active();
                 Invoke("SetHUD_Active", 28.89f);
