@@ -172,9 +172,7 @@ public class Type0_EnemyStates : MonoBehaviour
                 onceTraversed = true;
                 destPoint--;
             }
-            // Not an else of the forward branches, so a call that just turned around at the last
-            // point can also step back once more in the same call.
-            if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
+            else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
                 NMAgent.destination = points[destPoint].position;
                 destPoint--;

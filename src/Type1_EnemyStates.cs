@@ -142,9 +142,7 @@ public class Type1_EnemyStates : MonoBehaviour
                 onceTraversed = true;
                 destPoint--;
             }
-            // Evaluated after the forward branches in the same call, so the index can move twice
-            // when turning around.
-            if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
+            else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
                 NMAgent.destination = points[destPoint].position;
                 destPoint--;

@@ -128,8 +128,7 @@ public class Type2_EnemyStates : MonoBehaviour
                 onceTraversed = true;
                 destPoint--;
             }
-            // Not chained to the forward checks, so a turn-around can step back twice in one call.
-            if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
+            else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
                 NMAgent.destination = points[destPoint].position;
                 destPoint--;

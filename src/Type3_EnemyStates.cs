@@ -135,7 +135,7 @@ public class Type3_EnemyStates : MonoBehaviour
                 onceTraversed = true;
                 destPoint--;
             }
-            if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
+            else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
                 NMAgent.destination = points[destPoint].position;
                 destPoint--;
