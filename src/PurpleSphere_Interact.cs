@@ -35,10 +35,9 @@ public class PurpleSphere_Interact : MonoBehaviour
 
     void RandomItem()
     {
-        // Range(0, 12) returns 0 to 11; 0-2 damage, 4-6 cargo, 7-9 slip, 10-11 tape, and 3 gives
-        // nothing and leaves the bin active.
+        // Range(0, 12) returns 0 to 11; 0-3 damage, 4-6 cargo, 7-9 slip, 10-11 tape.
         int rand = Random.Range(0,12);
-        if(rand >= 0 && rand <= 2){
+        if(rand >= 0 && rand <= 3){
             GameObject toDamage = GameObject.Find("Player");
             toDamage.GetComponent<Damage>().takeDamage();
             purpleBin.SetActive(false);
