@@ -46,6 +46,7 @@ public class Drone_Master : MonoBehaviour
         NMAgent = GetComponent<NavMeshAgent>();
         playerGO = GameObject.Find("Player");
         playerRb = playerGO.GetComponent<Rigidbody>();
+        TeleportPopUp_Manager = GameObject.Find("TeleportPopUp_Manager");
 
         E_To_Evade_UI.SetActive(false);
 
