@@ -203,7 +203,7 @@ public class Drone_Master : MonoBehaviour
 
     public void RespawnGameState()
     {
-
+        GameObject.FindGameObjectWithTag("PopUpCanvas").GetComponent<RespawnUI_Screen>().ActivateRespawnScreen();
     }
 
     /// <summary>
