@@ -46,6 +46,7 @@ public class Drone_Master : MonoBehaviour
         NMAgent = GetComponent<NavMeshAgent>();
         playerGO = GameObject.Find("Player");
         playerRb = playerGO.GetComponent<Rigidbody>();
+        TeleportPopUp_Manager = GameObject.Find("TeleportPopUp_Manager");
 
         E_To_Evade_UI.SetActive(false);
 
@@ -202,7 +203,7 @@ public class Drone_Master : MonoBehaviour
 
     public void RespawnGameState()
     {
-
+        GameObject.FindGameObjectWithTag("PopUpCanvas").GetComponent<RespawnUI_Screen>().ActivateRespawnScreen();
     }
 
     /// <summary>
