@@ -77,16 +77,10 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
 
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
+        public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
     }
 
     public class Collision

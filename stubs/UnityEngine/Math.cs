@@ -223,15 +223,14 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
-    public enum CursorLockMode { None, Locked, Confined }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum CursorLockMode { None, Locked }
+    public enum ForceMode { Force, Impulse }
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     [Flags]
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112
     }
     public enum KeyCode
     {

@@ -34,7 +34,7 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
+        static T Instantiate<T>(T original) where T : Object
         {
             if (original is GameObject go) return (T)(Object)Host.Copy(go);
             if (original is Component c)
