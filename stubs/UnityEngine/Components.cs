@@ -253,7 +253,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static void Write(string line) { Console.WriteLine(line); ((List<string>)Host.Log).Add(line); }
+        static void Write(string line) { Console.WriteLine(line); Host.log.Add(line); }
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
         public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
@@ -263,7 +263,7 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void Label(Rect position, string text) => ((List<string>)Host.Labels).Add(text);
+        public static void Label(Rect position, string text) => Host.labels.Add(text);
     }
 
     /// <summary>Editor drawing: does nothing here.</summary>

@@ -49,8 +49,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool asset, activeSelfFlag = true, awakened;
-        internal int order;
+        internal bool asset, activeSelfFlag = true;
         public string tag = "Untagged";
         public int layer;
 
@@ -90,7 +89,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = Add((Component)Activator.CreateInstance(type, true));
-            if (c is MonoBehaviour m && awakened && Live) Host.AwakeBehaviour(m);
+            if (c is MonoBehaviour m) Host.AwakeBehaviour(m);
             return c;
         }
 
