@@ -10,14 +10,9 @@ namespace Game.Tests
     {
         static Damage Player(Vector3 position)
         {
-            GameObject p = World.Box("Player", "Player", position);
-            p.layer = 8;
-            p.AddComponent<Rigidbody>();
-            p.AddComponent<Hiding>();
-            Damage damage = p.AddComponent<Damage>();
-            World.Obj("Face", parent: p.transform).AddComponent<MeshRenderer>();
-            damage.loseTextObject = World.Obj("Lose");
-            damage.particles = World.Obj("Particles");
+            Damage damage = World.Player(position);
+            damage.gameObject.layer = 8;
+            damage.gameObject.AddComponent<Hiding>();
             return damage;
         }
 

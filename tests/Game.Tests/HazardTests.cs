@@ -12,13 +12,9 @@ public class HazardTests
     // Player on layer 3 with a box, body, renderer, slip flags and Damage.
     static Damage Player(Vector3 p)
     {
-        GameObject g = World.Box("Player", "Player", p);
-        g.layer = 3;
-        g.AddComponent<Rigidbody>();
-        g.AddComponent<MeshRenderer>();
-        g.AddComponent<Player_Collide>();
-        Damage d = g.AddComponent<Damage>();
-        d.loseTextObject = d.particles = World.Obj("Fx");
+        Damage d = World.Player(p);
+        d.gameObject.layer = 3;
+        d.gameObject.AddComponent<Player_Collide>();
         return d;
     }
 

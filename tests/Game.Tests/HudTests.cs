@@ -1,4 +1,3 @@
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,15 +7,6 @@ namespace Game.Tests
 {
     public class HudTests
     {
-        static Damage Dmg()
-        {
-            GameObject p = World.Box("Player", "Player", Vector3.zero);
-            World.Obj("Body", parent: p.transform).AddComponent<MeshRenderer>();
-            Damage d = p.AddComponent<Damage>();
-            (d.loseTextObject, d.particles) = (World.Obj("Lose"), World.Obj("Smoke"));
-            return d;
-        }
-
         static HUD_Manager Hud()
         {
             HUD_Manager h = World.Obj("HUD", "HUDManager").AddComponent<HUD_Manager>();
@@ -25,7 +15,7 @@ namespace Game.Tests
             (h.endScoreTextObj, h.fragileWarningObj) = (World.Obj("EndScore"), World.Obj("Warning"));
             (h.redSlip_Image, h.greenSlip_Image, h.blueSlip_Image, h.purpleSlip_Image) = (World.Obj("R"), World.Obj("G"), World.Obj("B"), World.Obj("P"));
             h.finalWinSprite = new Sprite();
-            h.damage = Dmg();
+            h.damage = World.Player(Vector3.zero);
             return h;
         }
 
@@ -123,7 +113,7 @@ namespace Game.Tests
             Slider s = null;
             World.Load("Level1", () =>
             {
-                d = Dmg();
+                d = World.Player(Vector3.zero);
                 s = World.Obj("Bar").AddComponent<Slider>();
                 s.maxValue = 100;
                 s.gameObject.AddComponent<DamageBar>().Damage = d;
@@ -186,9 +176,6 @@ namespace Game.Tests
             Assert.Equal("Distance to Truck:12.0 meters", text.text);
         }
 
-        static void Set(object o, string field, object v) =>
-            o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v);
-
         [Fact]
         public void QuestPointerArrowsOffScreenAndCrossesOnScreen()
         {
@@ -202,7 +189,7 @@ namespace Game.Tests
                 w = World.Obj("Window").AddComponent<Window_QuestPointer>();
                 p = new GameObject("Pointer", typeof(RectTransform), typeof(Image)).transform;
                 p.SetParent(w.transform);
-                Set(w, "uiCamera", cam); Set(w, "arrowSprite", arrow); Set(w, "crossSprite", cross);
+                World.SetField(w, "uiCamera", cam); World.SetField(w, "arrowSprite", arrow); World.SetField(w, "crossSprite", cross);
             });
             Assert.False(w.gameObject.activeSelf);
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -68,7 +67,7 @@ namespace Game.Tests
             {
                 var s = World.Box("Springboard", "Untagged", Vector3.zero).AddComponent<SpringboardAnimation>();
                 a = s.gameObject.AddComponent<Animator>();
-                typeof(SpringboardAnimation).GetField("mySpringboardAnimation", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, a);
+                World.SetField(s, "mySpringboardAnimation", a);
                 p = World.Box("Player", "Player", V(0, 0.9f, 0));
             });
             Host.Frame();

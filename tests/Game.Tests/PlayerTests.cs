@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,20 +6,14 @@ namespace Game.Tests;
 public class PlayerTests
 {
     static Vector3 V(float x, float y = 0, float z = 0) => new Vector3(x, y, z);
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v);
     static void Tap(KeyCode k) { Host.Press(k); Host.Frame(); Host.Release(k); }
     static void At(Component c, float x, float y = 0) { c.transform.position = V(x, y); Host.Frame(); }
 
-    // The player box with a Rigidbody and Damage and the objects Damage uses.
+    // The damageable player, with the damage bar's Animator that Damage pulses.
     static Damage Dmg()
     {
-        GameObject p = World.Box("Player", "Player", Vector3.zero);
-        p.AddComponent<Rigidbody>();
-        World.Obj("Body", parent: p.transform).AddComponent<MeshRenderer>();
-        var d = p.AddComponent<Damage>();
-        d.loseTextObject = World.Obj("Lose");
-        d.particles = World.Obj("Fx");
-        Set(d, "myDamageBarAnimation", World.Obj("Bar").AddComponent<Animator>());
+        Damage d = World.Player(Vector3.zero);
+        World.SetField(d, "myDamageBarAnimation", World.Obj("Bar").AddComponent<Animator>());
         return d;
     }
 
@@ -72,7 +65,7 @@ public class PlayerTests
         World.Load("Level1", () =>
         {
             rb = World.Obj("Player", "Player").AddComponent<Rigidbody>();
-            Set(rb.gameObject.AddComponent<Player_Movement>(), "whatIsGround", (LayerMask)(1 << 8));
+            World.SetField(rb.gameObject.AddComponent<Player_Movement>(), "whatIsGround", (LayerMask)(1 << 8));
             g = World.Box("Floor", "Ground", V(0, -5));
             g.layer = 8;
         });
@@ -279,7 +272,7 @@ public class PlayerTests
         World.Load("Level1", () =>
         {
             ps = World.Obj("Drone").AddComponent<ParticleSystem>();
-            Set(ps.gameObject.AddComponent<DroneSmoke>(), "whoWantSmoke", ps);
+            World.SetField(ps.gameObject.AddComponent<DroneSmoke>(), "whoWantSmoke", ps);
         });
         Host.Frame();
         Assert.False(ps.isPlaying);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,22 @@ namespace Game.Tests
             box.isTrigger = trigger;
             return g;
         }
+
+        /// <summary>The Player box with a Rigidbody, a child renderer and Damage with the objects it uses.</summary>
+        public static Damage Player(Vector3 position)
+        {
+            GameObject p = Box("Player", "Player", position);
+            p.AddComponent<Rigidbody>();
+            Obj("Body", parent: p.transform).AddComponent<MeshRenderer>();
+            Damage damage = p.AddComponent<Damage>();
+            damage.loseTextObject = Obj("Lose");
+            damage.particles = Obj("Fx");
+            return damage;
+        }
+
+        /// <summary>Sets a script's private serialized field, as the inspector does.</summary>
+        public static void SetField(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
         /// <summary>An AudioManager holding the named sounds, each with a blank clip.</summary>
         public static AudioManager Audio(params string[] names)
