@@ -82,7 +82,7 @@ public class Player_Movement_V2 : MonoBehaviour
 
         if (rb.velocity.magnitude > velocityCap)
         {
-            Vector3 velocityClamped = Vector3.ClampMagnitude(rb.velocity, velocityCap);
+            Vector3 velocityClamped = Vector3.ClampMagnitude(new Vector3(rb.velocity.x, 0, rb.velocity.z), velocityCap);
             // Only horizontal speed is capped, and y is kept. With a cap of 3, a velocity of (4,
             // -9, 0) becomes (3, -9, 0).
             rb.velocity = new Vector3(velocityClamped.x, rb.velocity.y, velocityClamped.z);

@@ -46,6 +46,8 @@ public class PlayerTests
         Tap(KeyCode.Space);
         Assert.Equal(500, rb.velocity.y);
         Assert.True(World.Playing("Jumping") || World.Playing("Jumping2"));
+        Host.Frame(0.01f); // still grounded: only x and z are capped
+        Assert.Equal(3, rb.velocity.x, 3);
         rb.velocity = Vector3.zero;
         At(m, 0, 20);
         Assert.True(World.Playing("SoftLanding"));
