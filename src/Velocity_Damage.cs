@@ -36,6 +36,12 @@ public class Velocity_Damage : MonoBehaviour
         velocity = rb.velocity;
     }
 
+    // The landing itself is judged after the contact begins, so the checks run on the first contact too.
+    private void OnCollisionEnter(Collision collision)
+    {
+        OnCollisionStay(collision);
+    }
+
     private void OnCollisionStay(Collision collision)
     {
         if (collision.transform.CompareTag("Soft"))

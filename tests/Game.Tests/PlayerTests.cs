@@ -228,6 +228,9 @@ public class PlayerTests
         Assert.Equal(10, d.currentDamage);
         Drop(200, 2);
         Assert.Equal(20, d.currentDamage);
+        rb.velocity = V(0, 0, 15); At(d, 0);
+        rb.velocity = V(0, 0, 2); At(d, 100); // the landing itself is on Soft
+        Assert.Equal(20, d.currentDamage);
     }
 
     [Fact]
