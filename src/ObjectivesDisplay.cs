@@ -4,8 +4,8 @@ public class ObjectivesDisplay : MonoBehaviour
 {
     [SerializeField] private bool showObjective;
     /// <summary>
-    /// Becomes 1 after the first exit, after which the hint shows only while the "ShowObj" button
-    /// is held.
+    /// Becomes 1 after the player's first exit, after which the hint shows only while the
+    /// "ShowObj" button is held.
     /// </summary>
     [SerializeField] private int collision;
 
@@ -31,9 +31,8 @@ public class ObjectivesDisplay : MonoBehaviour
         if (other.gameObject.tag == "Player")
         {
             showObjective = false;
+            collision = 1;
         }
-        // Set on any collider's exit, not only the player's.
-        collision = 1;
     }
 
     private GUIStyle guiStyle = new GUIStyle();

@@ -36,14 +36,16 @@ public class LevelEndTests
     [Fact]
     public void ObjectivesShowOnFirstEntryThenWhileShowObjHeld()
     {
-        GameObject p = null;
+        GameObject p = null, drone = null;
         World.Load("Level1", () =>
         {
             World.Box("Objectives", "Untagged", V(0), 2, true).AddComponent<ObjectivesDisplay>();
             p = World.Box("Player", "Player", V(10));
+            drone = World.Box("Drone", "Untagged", V(0));
         });
         Host.Frame();
         Assert.Empty(Host.Labels);
+        drone.transform.position = V(50); // leaves before the player's first entry
         Enter(p, V(0));
         Assert.Contains("• Those drones look dangerous...", Assert.Single(Host.Labels));
         p.transform.position = V(10); Host.Frame();
