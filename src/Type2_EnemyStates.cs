@@ -70,8 +70,6 @@ public class Type2_EnemyStates : MonoBehaviour
             playerInSight = false;
         }
         canNotCarry = player.GetComponent<Player_Evade_Control>().evade;
-        //check for sight range
-        playerInSight = Physics.CheckSphere(transform.position, sightRange, whatIsPlayer);
         hasGreenPackingSlip = HUDManager.GetComponent<HUD_Manager>().greenSlip;
         //if player is not in range and agent has fully traversed their path between current position and destination, restart the patrol
         if(playerInSight == false && !NMAgent.pathPending && NMAgent.remainingDistance < 0.5f)
@@ -224,7 +222,7 @@ public class Type2_EnemyStates : MonoBehaviour
     IEnumerator TempInvisibility()
     {
         player.GetComponent<Hiding>().visible = false;
-        // Five seconds hidden after any release, though this drone's sight ignores hiding.
+        // Five seconds hidden after any release.
         yield return new WaitForSeconds(5f);
         player.GetComponent<Hiding>().visible = true;
     }

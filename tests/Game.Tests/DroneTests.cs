@@ -176,6 +176,10 @@ namespace Game.Tests
             Assert.Null(P.transform.parent);
             Make<Type2_EnemyStates>();
             P.transform.position = new Vector3(3, 0, 0);
+            P.GetComponent<Hiding>().visible = false;
+            Host.Frame();
+            Assert.False(Resp.activeSelf); // hidden in sight
+            P.GetComponent<Hiding>().visible = true;
             Host.Frame();
             Assert.True(Resp.activeSelf);
         }
