@@ -33,6 +33,7 @@ public class Type2_EnemyStates : MonoBehaviour
     /// Collected once in Awake, so DeathPoint objects added later are never used.
     /// </summary>
     private GameObject[] deathPoints;
+    private Transform deathPoint;
 
     //states for the player when he needs to be chased
     public float sightRange;  
@@ -152,8 +153,7 @@ public class Type2_EnemyStates : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks a new random DeathPoint every call, and this runs every frame while the player is in
-    /// sight, so the target can change each frame.
+    /// Picks a random DeathPoint once per capture and keeps it until CarryProcess lets the player go.
     /// </summary>
     void CarryToDeathState()
     {
@@ -164,10 +164,13 @@ public class Type2_EnemyStates : MonoBehaviour
         Debug.Log("I made it here!");
         // Range(int, int) excludes the upper bound, so the index is always valid; RestartGameState
         // only calls this with at least one death point.
-        int rand = Random.Range(0, deathPoints.Length);
-        Transform tempTrans = deathPoints[rand].transform;
-        NMAgent.destination = tempTrans.position;
-        Debug.Log(tempTrans.position);
+        if(deathPoint == null)
+        {
+            int rand = Random.Range(0, deathPoints.Length);
+            deathPoint = deathPoints[rand].transform;
+        }
+        NMAgent.destination = deathPoint.position;
+        Debug.Log(deathPoint.position);
         CarryProcess(); 
     }
 
@@ -187,6 +190,7 @@ public class Type2_EnemyStates : MonoBehaviour
             player.SetParent(null);
             playerRb.constraints = RigidbodyConstraints.None;
             E_To_Evade_UI.SetActive(false);
+            deathPoint = null;
             StartCoroutine(TempInvisibility());
         }
         else if(canNotCarry == true)
@@ -195,6 +199,7 @@ public class Type2_EnemyStates : MonoBehaviour
             player.SetParent(null);
             playerRb.constraints = RigidbodyConstraints.None;
             E_To_Evade_UI.SetActive(false);
+            deathPoint = null;
             StartCoroutine(TempInvisibility());  
         }
     }

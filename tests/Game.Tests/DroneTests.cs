@@ -169,6 +169,10 @@ namespace Game.Tests
             Host.Frame();
             Assert.Equal(30 - 60 * i, A.destination.x);
             Assert.Equal(C.transform, P.transform.parent);
+            Host.Run(2); // delivered to the point drawn at the capture
+            Assert.True(P.transform.parent == null && Mathf.Abs(P.transform.position.x - (30 - 60 * i)) < 1);
+            Host.Run(5);
+            P.transform.position = new Vector3(3, 0, 0);
             Hud.greenSlip = true;
             Host.Frame();
             Assert.Equal(S.transform.position, A.destination);
