@@ -82,12 +82,11 @@ public class Type3_EnemyStates : MonoBehaviour
         }
 
         //if player is not moving, then the chase state stays deactivated
-        if(playerInChaseRange == true && playerIsMoving == true){
+        if(playerInChaseRange == true && playerIsMoving == true && visibility == true){
             ChaseState();
         }
-        // Unlike Type0 this does not wait for arrival, so a still player in chase range advances
-        // the patrol index every frame.
-        if(playerInChaseRange == true && playerIsMoving == false){
+        // Resumes the patrol once the agent arrives while the player stands still in chase range.
+        if(playerInChaseRange == true && playerIsMoving == false && !NMAgent.pathPending && NMAgent.remainingDistance < 0.5f){
             PatrolState();
         }
         //if player is not in range and agent has fully traversed their path between current position and destination, restart the patrol

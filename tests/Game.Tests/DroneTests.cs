@@ -207,6 +207,16 @@ namespace Game.Tests
             int j = Pick(1, 2);
             Host.Frame();
             Assert.Equal(d.specialPoints[j].position, P.transform.position);
+            d.shouldChase = true;
+            P.transform.position = new Vector3(0, 0, 30);
+            Rb.velocity = Vector3.right;
+            Host.Frame();
+            Assert.Equal(0, A.destination.z); // hidden and moving: back to the patrol point
+            Rb.velocity = Vector3.zero;
+            Host.Run(3);
+            int changes = 0;
+            for (int k = 0; k < 200; k++) { Vector3 a = A.destination; Host.Frame(); if (a != A.destination) changes++; }
+            Assert.InRange(changes, 10, 30); // still in chase range: the patrol waits for arrival
         }
     }
 }
