@@ -76,6 +76,7 @@ public class Drone_Master : MonoBehaviour
             playerInSight = false;
             NMAgent.destination = points[destPoint].position;
         }
+        canNotCarry = player.GetComponent<Player_Evade_Control>().evade;
             
         
 
@@ -172,7 +173,7 @@ public class Drone_Master : MonoBehaviour
 
             player.SetParent(null);
             playerRb.constraints = RigidbodyConstraints.None;
-            E_To_Evade_UI.SetActive(true);
+            E_To_Evade_UI.SetActive(false);
             StartCoroutine(TempInvisibility(player));
         }
         else if (canNotCarry == true)
@@ -180,7 +181,7 @@ public class Drone_Master : MonoBehaviour
             Debug.Log("I got loose");
             player.SetParent(null);
             playerRb.constraints = RigidbodyConstraints.None;
-            E_To_Evade_UI.SetActive(true);
+            E_To_Evade_UI.SetActive(false);
             StartCoroutine(TempInvisibility(player));
         }
     }

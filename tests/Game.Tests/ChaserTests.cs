@@ -164,6 +164,7 @@ public class ChaserTests
         GameObject ui = null;
         World.Load("Level2", () => {
             Base();
+            P.AddComponent<Player_Evade_Control>();
             d = Drone<Drone_Master>(X(0));
             d.E_To_Evade_UI = ui = World.Obj("E");
             d.points = new[] { Pt(X(5)) };
@@ -181,9 +182,15 @@ public class ChaserTests
         for (int i = 0; i < 5; i++) { Host.Frame(); d.CarryProcess(); }
         Assert.Same(d.carryPosition, P.transform.parent);
         Assert.True(d.carryPosition.position == P.transform.position && ui.activeSelf);
+        var ev = P.GetComponent<Player_Evade_Control>();
+        ev.evade = true;
+        d.SightRange_VisibleCheck(); d.CarryProcess();
+        Assert.True(P.transform.parent == null && !ui.activeSelf); // got loose
+        ev.evade = false;
+        d.SightRange_VisibleCheck(); d.CarryState();
         Host.Run(1);
         d.CarryProcess();
-        Assert.True(P.transform.parent == null && Hidden && P.transform.position.z > 28);
+        Assert.True(P.transform.parent == null && Hidden && P.transform.position.z > 28 && !ui.activeSelf);
         var pts = new[] { d.points[0], d.specialPoint };
         Host.Seed(1);
         int k = Random.Range(0, 2);
