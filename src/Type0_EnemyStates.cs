@@ -86,9 +86,7 @@ public class Type0_EnemyStates : MonoBehaviour
         }
         canNotCarry = player.GetComponent<Player_Evade_Control>().evade;
         hasBluePackingSlip = HUDManager.GetComponent<HUD_Manager>().blueSlip;
-        // Only positive components count, so a player moving at -3 on x and 0 on y and z is
-        // treated as standing still.
-        if(playerRb.velocity.x > 0.4 || playerRb.velocity.z > 0.4 || playerRb.velocity.y > 0.4)
+        if(Mathf.Abs(playerRb.velocity.x) > 0.4 || Mathf.Abs(playerRb.velocity.z) > 0.4 || Mathf.Abs(playerRb.velocity.y) > 0.4)
         {
             playerIsMoving = true;
         }

@@ -76,8 +76,7 @@ public class Type1_EnemyStates : MonoBehaviour
 
         canNotCarry = player.GetComponent<Player_Evade_Control>().evade;
         hasRedPackingSlip = HUDManager.GetComponent<HUD_Manager>().redSlip;
-        // Only positive velocity components count as moving.
-        if(playerRb.velocity.x > 0.4 || playerRb.velocity.z > 0.4 || playerRb.velocity.y > 0.4)
+        if(Mathf.Abs(playerRb.velocity.x) > 0.4 || Mathf.Abs(playerRb.velocity.z) > 0.4 || Mathf.Abs(playerRb.velocity.y) > 0.4)
         {
             playerIsMoving = true;
         }

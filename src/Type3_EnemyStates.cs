@@ -67,7 +67,7 @@ public class Type3_EnemyStates : MonoBehaviour
             // frame.
             NMAgent.destination = points[destPoint].position;
         }
-        if(playerRb.velocity.x > 0.4 || playerRb.velocity.z > 0.4 || playerRb.velocity.y > 0.4)
+        if(Mathf.Abs(playerRb.velocity.x) > 0.4 || Mathf.Abs(playerRb.velocity.z) > 0.4 || Mathf.Abs(playerRb.velocity.y) > 0.4)
         {
             playerIsMoving = true;
         }

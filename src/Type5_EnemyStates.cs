@@ -73,7 +73,7 @@ public class Type5_EnemyStates : MonoBehaviour
         motionSenseLight.transform.position = Vector3.MoveTowards (motionSenseLight.transform.position, new Vector3 (transform.position.x, motionSenseLight.transform.position.y, transform.position.z), 4*Time.deltaTime);
         
         // Check in PlayerMovement.cs to see the values of playerRb.velocity when the player is moving
-        if (playerRb.velocity.x > 0.4 || playerRb.velocity.z > 0.4 || playerRb.velocity.y > 0.4)
+        if (Mathf.Abs(playerRb.velocity.x) > 0.4 || Mathf.Abs(playerRb.velocity.z) > 0.4 || Mathf.Abs(playerRb.velocity.y) > 0.4)
         {
             playerIsMoving = true;
         }

@@ -38,7 +38,7 @@ public class Type6_EnemyStates : MonoBehaviour
         player = playerGO.transform;
         
         // Check in PlayerMovement.cs to see the values of playerRb.velocity when the player is moving
-        if (playerRb.velocity.x > 0.4 || playerRb.velocity.z > 0.4 || playerRb.velocity.y > 0.4)
+        if (Mathf.Abs(playerRb.velocity.x) > 0.4 || Mathf.Abs(playerRb.velocity.z) > 0.4 || Mathf.Abs(playerRb.velocity.y) > 0.4)
         {
             playerIsMoving = true;
         }
@@ -83,13 +83,13 @@ public class Type6_EnemyStates : MonoBehaviour
     {
         NMAgent.destination = player.position;
         
-        // A still player is approached at 3; a player over 3 on any positive axis gets 4; slower
+        // A still player is approached at 3; a player over 3 on any axis gets 4; slower
         // movement gets 9.
         if (!playerIsMoving)
         {
             NMAgent.speed = 3;
         }
-        else if (playerRb.velocity.x > 3 || playerRb.velocity.y > 3 || playerRb.velocity.z > 3)
+        else if (Mathf.Abs(playerRb.velocity.x) > 3 || Mathf.Abs(playerRb.velocity.y) > 3 || Mathf.Abs(playerRb.velocity.z) > 3)
         {
             NMAgent.speed = 4;
         }

@@ -83,7 +83,7 @@ public class ChaserTests
         Host.Run(0.5f);
         Assert.Equal(new V(4.8f, 5, 11.4f), l.transform.position);
         Assert.Equal(X(0), P.transform.position);
-        Rb.velocity = X(1);
+        Rb.velocity = X(-1);
         Host.Frame();
         Assert.Equal(X(30), P.transform.position);
         Assert.True(Msg.activeSelf && Hidden);
@@ -107,7 +107,7 @@ public class ChaserTests
         At(P, X(0, 10));
         Host.Run(0.6f);
         Assert.Equal(3f, Ag(d).speed);
-        Rb.velocity = X(5);
+        Rb.velocity = X(-5);
         Host.Frame();
         Assert.Equal(4f, Ag(d).speed);
         Rb.velocity = X(1);

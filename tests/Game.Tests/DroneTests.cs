@@ -106,7 +106,7 @@ namespace Game.Tests
         {
             Host.Frame();
             P.transform.position = new Vector3(3, 0, 0);
-            Rb.velocity = Vector3.right;
+            Rb.velocity = Vector3.left; // moving toward -x
             Host.Frame();
             Rb.velocity = Vector3.zero;
             Assert.Equal(T.transform.position, P.transform.position);
@@ -194,7 +194,7 @@ namespace Game.Tests
             var d = Make<Type3_EnemyStates>(2);
             Host.Run(0.1f);
             P.transform.position = D.transform.position + new Vector3(3, 0, 0);
-            Rb.velocity = Vector3.right;
+            Rb.velocity = Vector3.left;
             int i = Pick(2, 2);
             Host.Frame();
             Rb.velocity = Vector3.zero;
