@@ -87,7 +87,6 @@ static class Program
         Box(truckObject, new Vector3(3, 3, 3), true);
         Truck_Win truck = truckObject.AddComponent<Truck_Win>();
         truck.truck = truckObject.AddComponent<CharacterController>();
-        truck.truck.enabled = false;
         truck.NextLevel = "Level2";
         truck.Leaving = new Vector3(0, 0, 0.1f);
         truck.fakeBox = Obj("FakeBox", parent: truckObject.transform);
@@ -137,6 +136,7 @@ static class Program
         Steer(new Vector3(0, 0, 15), () => !player.activeSelf);
         Console.WriteLine($"Truck reached: player hidden {!player.activeSelf}, Timer: {timer.timeText.text}");
         Host.Run(5.5f);
+        Console.WriteLine($"Truck driven off to {GameObject.Find("Truck").transform.position}");
         Console.WriteLine($"Win screen shown: {winText.activeSelf}, time scale {Time.timeScale}, cursor {Cursor.lockState}");
         Console.WriteLine($"Debug log: {Host.Log.Count} lines");
     }

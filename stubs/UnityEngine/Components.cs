@@ -62,10 +62,13 @@ namespace UnityEngine
 
     public class BoxCollider : Collider { }
 
-    /// <summary>Move shifts the object by the motion, with no collision response.</summary>
+    /// <summary>Move shifts the object by the motion, with no collision response; a disabled controller does not move.</summary>
     public class CharacterController : Collider
     {
-        public void Move(Vector3 motion) => transform.position += motion;
+        public void Move(Vector3 motion)
+        {
+            if (enabled) transform.position += motion;
+        }
     }
 
     public class Rigidbody : Component
