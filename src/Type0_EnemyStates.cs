@@ -227,9 +227,9 @@ public class Type0_EnemyStates : MonoBehaviour
 
     void ChaseState()
     {
-        // With any velocity component under 1 this first branch is taken, so later branches need
-        // every component at or above the previous bound.
-        if(playerRb.velocity.x < 1 || playerRb.velocity.y < 1 || playerRb.velocity.z < 1)
+        // The tier is set by the fastest velocity component, whatever its sign: under 1, 3 or 6,
+        // else 6 and over.
+        if(Mathf.Abs(playerRb.velocity.x) < 1 && Mathf.Abs(playerRb.velocity.y) < 1 && Mathf.Abs(playerRb.velocity.z) < 1)
         {
             NMAgent.speed = 7;
             // Aims 5 units off the player on x and z, and drops back to patrolling once within 5
@@ -240,17 +240,17 @@ public class Type0_EnemyStates : MonoBehaviour
                 PatrolState();
             }
         }
-        else if(playerRb.velocity.x < 3 || playerRb.velocity.y < 3 || playerRb.velocity.z < 3)
+        else if(Mathf.Abs(playerRb.velocity.x) < 3 && Mathf.Abs(playerRb.velocity.y) < 3 && Mathf.Abs(playerRb.velocity.z) < 3)
         {
             NMAgent.speed = 6;
             NMAgent.destination = player.position;
         }
-        else if(playerRb.velocity.x < 6 || playerRb.velocity.y < 6 || playerRb.velocity.z < 6)
+        else if(Mathf.Abs(playerRb.velocity.x) < 6 && Mathf.Abs(playerRb.velocity.y) < 6 && Mathf.Abs(playerRb.velocity.z) < 6)
         { 
             NMAgent.speed = 8;
             NMAgent.destination = player.position;
         }
-        else if(playerRb.velocity.x >= 6 || playerRb.velocity.y >= 6 || playerRb.velocity.z >= 6)
+        else if(Mathf.Abs(playerRb.velocity.x) >= 6 || Mathf.Abs(playerRb.velocity.y) >= 6 || Mathf.Abs(playerRb.velocity.z) >= 6)
         {  
             NMAgent.speed = 12;
             NMAgent.destination = player.position;

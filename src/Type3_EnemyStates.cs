@@ -163,9 +163,9 @@ public class Type3_EnemyStates : MonoBehaviour
 
     void ChaseState()
     {
-        // Any velocity component below 1 selects this slow offset approach, so faster branches
-        // need all components above their bound.
-        if(playerRb.velocity.x < 1 || playerRb.velocity.y < 1 || playerRb.velocity.z < 1)
+        // Only a player with every velocity component below 1 gets this slow offset approach; the
+        // fastest component, whatever its sign, picks the faster tiers.
+        if(Mathf.Abs(playerRb.velocity.x) < 1 && Mathf.Abs(playerRb.velocity.y) < 1 && Mathf.Abs(playerRb.velocity.z) < 1)
         {
             NMAgent.speed = 7;
             NMAgent.destination = player.position - new Vector3(5, 0, 5);
@@ -174,17 +174,17 @@ public class Type3_EnemyStates : MonoBehaviour
                 PatrolState();
             }
         }
-        else if(playerRb.velocity.x < 3 || playerRb.velocity.y < 3 || playerRb.velocity.z < 3)
+        else if(Mathf.Abs(playerRb.velocity.x) < 3 && Mathf.Abs(playerRb.velocity.y) < 3 && Mathf.Abs(playerRb.velocity.z) < 3)
         {
             NMAgent.speed = 6;
             NMAgent.destination = player.position;
         }
-        else if(playerRb.velocity.x < 6 || playerRb.velocity.y < 6 || playerRb.velocity.z < 6)
+        else if(Mathf.Abs(playerRb.velocity.x) < 6 && Mathf.Abs(playerRb.velocity.y) < 6 && Mathf.Abs(playerRb.velocity.z) < 6)
         { 
             NMAgent.speed = 8;
             NMAgent.destination = player.position;
         }
-        else if(playerRb.velocity.x >= 6 || playerRb.velocity.y >= 6 || playerRb.velocity.z >= 6)
+        else if(Mathf.Abs(playerRb.velocity.x) >= 6 || Mathf.Abs(playerRb.velocity.y) >= 6 || Mathf.Abs(playerRb.velocity.z) >= 6)
         {  
             NMAgent.speed = 12;
             NMAgent.destination = player.position;

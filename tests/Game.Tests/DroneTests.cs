@@ -145,7 +145,7 @@ namespace Game.Tests
                 P.transform.position = new Vector3(0, 0, 30);
                 foreach (var (v, s) in new[] { (.5f, 7f), (2f, 6f), (4f, 8f), (7f, 12f) })
                 {
-                    Rb.velocity = Vector3.one * v;
+                    Rb.velocity = new Vector3(-v, 0, v); // running on the ground
                     Host.Frame();
                     Assert.Equal(s, A.speed);
                 }
@@ -217,6 +217,9 @@ namespace Game.Tests
             int changes = 0;
             for (int k = 0; k < 200; k++) { Vector3 a = A.destination; Host.Frame(); if (a != A.destination) changes++; }
             Assert.InRange(changes, 10, 30); // still in chase range: the patrol waits for arrival
+            Rb.velocity = new Vector3(-4, 0, 0);
+            Host.Frame();
+            Assert.Equal(8, A.speed);
         }
     }
 }
