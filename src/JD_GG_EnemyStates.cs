@@ -284,9 +284,8 @@ public class JD_GG_EnemyStates : MonoBehaviour
 
     public void GrowLittleBuddy()
     {
-        // Multiplying by Time.deltaTime makes the scale depend on the frame time at that moment,
-        // giving a tiny value such as 0.016 at 60 fps.
-        LittleBuddy.transform.localScale = this.transform.localScale * 1 * Time.deltaTime;
+        // The little buddy takes on this drone's own scale.
+        LittleBuddy.transform.localScale = this.transform.localScale * 1;
     }
 
     public int RandomInt()

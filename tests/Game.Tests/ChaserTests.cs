@@ -152,6 +152,7 @@ public class ChaserTests
         }
         Host.Run(5);
         Assert.False(hud.activeSelf);
+        Assert.Equal(d.transform.localScale, d.LittleBuddy.transform.localScale);
         At(P, d.transform.position);
         Host.Frame();
         Assert.True(Dead.activeSelf);
