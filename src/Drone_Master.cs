@@ -112,7 +112,7 @@ public class Drone_Master : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = true;
-                destPoint = destPoint - 1;
+                destPoint = Mathf.Max(destPoint - 1, 0);
             }
             else if (destPoint < points.Length - 1 && destPoint > 0 && onceTraversed == true)
             {
@@ -123,7 +123,7 @@ public class Drone_Master : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = false;
-                destPoint = destPoint + 1;
+                destPoint = Mathf.Min(destPoint + 1, points.Length - 1);
             }
         }
 
@@ -158,11 +158,10 @@ public class Drone_Master : MonoBehaviour
             if (player.position.y >= carryPosition.position.y - .2f)
             {
                 player.position = carryPosition.position;
-                // Each assignment replaces the one before, so only FreezePositionY is left in
-                // force.
+                // X, Z and Y are frozen together.
                 playerRb.constraints = RigidbodyConstraints.FreezePositionX;
-                playerRb.constraints = RigidbodyConstraints.FreezePositionZ;
-                playerRb.constraints = RigidbodyConstraints.FreezePositionY;
+                playerRb.constraints |= RigidbodyConstraints.FreezePositionZ;
+                playerRb.constraints |= RigidbodyConstraints.FreezePositionY;
             }
             
             E_To_Evade_UI.SetActive(true);

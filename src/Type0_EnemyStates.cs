@@ -168,7 +168,7 @@ public class Type0_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = true;
-                destPoint--;
+                destPoint = Mathf.Max(destPoint - 1, 0);
             }
             else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
@@ -179,7 +179,7 @@ public class Type0_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = false;
-                destPoint++;
+                destPoint = Mathf.Min(destPoint + 1, points.Length - 1);
             }
         }
     }

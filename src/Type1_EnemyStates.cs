@@ -139,7 +139,7 @@ public class Type1_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = true;
-                destPoint--;
+                destPoint = Mathf.Max(destPoint - 1, 0);
             }
             else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
@@ -150,7 +150,7 @@ public class Type1_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = false;
-                destPoint++;
+                destPoint = Mathf.Min(destPoint + 1, points.Length - 1);
             }
         }
     }

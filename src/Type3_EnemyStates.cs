@@ -132,7 +132,7 @@ public class Type3_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = true;
-                destPoint--;
+                destPoint = Mathf.Max(destPoint - 1, 0);
             }
             else if(destPoint < (points.Length - 1) && destPoint > 0 && onceTraversed)
             {
@@ -143,7 +143,7 @@ public class Type3_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = false;
-                destPoint++;
+                destPoint = Mathf.Min(destPoint + 1, points.Length - 1);
             }
         }
     }
