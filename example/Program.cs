@@ -72,6 +72,8 @@ static class Program
         timer.enemy2 = Obj("Enemy2");
         timer.enemy3 = Obj("Enemy3");
         damage.loseTextObject = Obj("LoseText", parent: canvas);
+        typeof(Damage).GetField("myDamageBarAnimation", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(damage, Obj("DamageBar", parent: canvas).AddComponent<Animator>());
 
         Obj("PopUpCanvas", "PopUpCanvas").AddComponent<RespawnUI_Screen>().RespawnScreen = Obj("RespawnScreen", parent: canvas);
         Obj("TeleportPopUp_Manager").AddComponent<TeleportMessage>().TeleportMessengerTMP = Text("TeleportMessenger", canvas);

@@ -182,10 +182,13 @@ public class Damage : MonoBehaviour
 
         if (currentDamage >= 80)
         {
-            // The pulse flag is only ever set to true here and is never cleared when damage drops
-            // back below 80.
+            // The bar pulses from 80 and stops once damage drops back below it.
             myDamageBarAnimation.SetBool("PlayDamagePulse", true);
             swapFace(distressedFace);
+        }
+        else
+        {
+            myDamageBarAnimation.SetBool("PlayDamagePulse", false);
         }
     }
 
@@ -231,9 +234,10 @@ public class Damage : MonoBehaviour
     
     void swapFace(Material face)
     {
-        // Assigning a shared material replaces the renderer's material, so the red tint and the
-        // original colour apply to whichever face is current.
+        // Assigning a shared material replaces the renderer's material, so while a hit's red tint
+        // is still showing it is put on the new face too.
         pRenderer.material = face;
+        if (IsInvoking("ReturnColortoNormal")) pRenderer.material.SetColor("_Color", Color.red);
         currentFace = face;
     }
 

@@ -162,6 +162,7 @@ namespace UnityEngine
         /// <summary>A repeat rate of 0 or less runs the method once.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Host.AddInvoke(this, methodName, time, repeatRate > 0 ? repeatRate : -1f);
+        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
         public void CancelInvoke() => Host.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
     }

@@ -10,12 +10,7 @@ public class PlayerTests
     static void At(Component c, float x, float y = 0) { c.transform.position = V(x, y); Host.Frame(); }
 
     // The damageable player, with the damage bar's Animator that Damage pulses.
-    static Damage Dmg()
-    {
-        Damage d = World.Player(Vector3.zero);
-        World.SetField(d, "myDamageBarAnimation", World.Obj("Bar").AddComponent<Animator>());
-        return d;
-    }
+    static Damage Dmg() => World.Player(Vector3.zero);
 
     [Fact]
     public void V2MovesOnGroundAlongCameraJumpsAndLands()
@@ -167,15 +162,15 @@ public class PlayerTests
         Animator bar = GameObject.Find("Bar").GetComponent<Animator>();
         Host.Frame();
         Assert.True(tape); // no repair at 0
-        d.currentDamage = 15; d.takeDamage(); // 25: no face band swaps the tint away
-        Assert.Equal(25, d.currentDamage);
+        d.currentDamage = 5; d.takeDamage(); // 15: the face swaps keep the tint
+        Assert.Equal(15, d.currentDamage);
         Host.Run(0.26f);
         Assert.Equal(Color.red, r.material.GetColor("_Color"));
         Host.Run(0.06f);
         Assert.Equal(Color.white, r.material.GetColor("_Color"));
         At(d, 5); At(d, 0);
         Assert.True(!tape && World.Playing("Roll of Tape"));
-        Assert.Equal(-5, d.currentDamage);
+        Assert.Equal(-15, d.currentDamage);
         Host.Frame();
         Assert.Equal(0, d.currentDamage);
         At(d, 10);

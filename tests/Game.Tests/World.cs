@@ -42,7 +42,7 @@ namespace Game.Tests
             return g;
         }
 
-        /// <summary>The Player box with a Rigidbody, a child renderer and Damage with the objects it uses.</summary>
+        /// <summary>The Player box with a Rigidbody, a child renderer and Damage with the objects it uses, the bar's Animator too.</summary>
         public static Damage Player(Vector3 position)
         {
             GameObject p = Box("Player", "Player", position);
@@ -51,6 +51,7 @@ namespace Game.Tests
             Damage damage = p.AddComponent<Damage>();
             damage.loseTextObject = Obj("Lose");
             damage.particles = Obj("Fx");
+            SetField(damage, "myDamageBarAnimation", Obj("Bar").AddComponent<Animator>());
             return damage;
         }
 
