@@ -40,9 +40,9 @@ public class Space_Movement : MonoBehaviour
             moveDirection = (Quaternion.Euler(-cam.transform.rotation.eulerAngles.x, targetAngle, 0f) * Vector3.forward).normalized;
         else
             moveDirection = (Quaternion.Euler(cam.transform.rotation.eulerAngles.x, targetAngle, 0f) * Vector3.forward).normalized;
-        // No deltaTime here, unlike the ground script, so the push per second depends on the frame
-        // rate.
-        rb.AddForceAtPosition(moveDirection * moveForce,
+        // Scaled by the frame time over the physics step, so the push per second is the same at any
+        // frame rate.
+        rb.AddForceAtPosition(moveDirection * moveForce * Time.deltaTime / Time.fixedDeltaTime,
                               new Vector3(transform.position.x,
                               transform.position.y + 2,
                               transform.position.z));

@@ -105,8 +105,8 @@ public class PlayerTests
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.True(Vector3.Distance(rb.velocity, f * 0.1f) < 1e-3f);
         rb.velocity = Vector3.zero;
-        Host.SetAxis("Vertical", -1); Host.Frame();
-        Assert.True(Vector3.Distance(rb.velocity, f * -0.1f) < 1e-3f);
+        Host.SetAxis("Vertical", -1); Host.Frame(0.01f); // half the frame time, half the push
+        Assert.True(Vector3.Distance(rb.velocity, f * -0.05f) < 1e-3f);
         Host.SetAxis("Vertical", 1); Host.Run(0.2f);
         Assert.True(Vector3.Distance(rb.velocity, f * 0.3f) < 1e-3f);
     }
