@@ -39,10 +39,14 @@ public class Player_Evade_Control : MonoBehaviour
         }
     }
 
+    Coroutine evaded;
+
     public void EvadeCarry()
     {
         evade = true;
-        StartCoroutine(Evaded());
+        // A new evade restarts the four seconds, so an earlier timer cannot clear it early.
+        if (evaded != null) StopCoroutine(evaded);
+        evaded = StartCoroutine(Evaded());
     }
 
     public IEnumerator ButtonCoolDown()
@@ -55,8 +59,7 @@ public class Player_Evade_Control : MonoBehaviour
 
     public IEnumerator Evaded()
     {
-        // evade stays true for 4 seconds. A second evade in that time starts another timer, and
-        // the first timer clears the flag early.
+        // evade stays true for 4 seconds after the latest evade.
         yield return new WaitForSeconds(4.0f);
         evade = false;
     }

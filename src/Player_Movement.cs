@@ -52,34 +52,35 @@ public class Player_Movement : MonoBehaviour
     }
     void ScootControls()
     { 
-        // Q and R rotate only on the frame the key goes down, by rotateSpeedY times deltaTime
-        // degrees, so at 100 and 60 fps that is about 1.7 degrees per press.
-        if (Input.GetKeyDown("w"))
+        // Q and R turn by rotateSpeedY degrees per second while held. With Shift held the
+        // direction keys roll instead of scooting.
+        bool rolling = Input.GetKey(KeyCode.LeftShift);
+        if (Input.GetKeyDown("w") && !rolling)
         {
             rb.AddForce(Vector3.forward * playerScootSpeed);
             
-        }else if (Input.GetKeyDown("a"))
+        }else if (Input.GetKeyDown("a") && !rolling)
         {
             rb.AddForce(Vector3.left * playerScootSpeed);
            
 
-        }else if (Input.GetKeyDown("s"))
+        }else if (Input.GetKeyDown("s") && !rolling)
         {
             rb.AddForce(Vector3.back * playerScootSpeed);
             
 
-        }else if (Input.GetKeyDown("d"))
+        }else if (Input.GetKeyDown("d") && !rolling)
         {
             rb.AddForce(Vector3.right * playerScootSpeed);
             
 
-        }else if (Input.GetKeyDown("q"))
+        }else if (Input.GetKey("q"))
         {
             var pointOfRotation = transform.position;
             transform.RotateAround(pointOfRotation, Vector3.up, -rotateSpeedY * Time.deltaTime);
            
 
-        }else if (Input.GetKeyDown("r"))
+        }else if (Input.GetKey("r"))
         {
             var pointOfRotation = transform.position;
             transform.RotateAround(pointOfRotation, Vector3.up, rotateSpeedY * Time.deltaTime);

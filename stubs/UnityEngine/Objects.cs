@@ -158,6 +158,8 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopCoroutine(Coroutine routine) => Host.StopCoroutine(routine);
+
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
         /// <summary>A repeat rate of 0 or less runs the method once.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
