@@ -14,6 +14,7 @@ public class EndScore : MonoBehaviour
     public float score;
     public Damage damage;
     public Timer timer;
+    bool truckScored;
 
     private void OnTriggerEnter(Collider other)
     {
@@ -67,8 +68,10 @@ public class EndScore : MonoBehaviour
                 score = 10000;
             }
         }
-        else if(other.gameObject.CompareTag("Truck"))
+        else if(other.gameObject.CompareTag("Truck") && !truckScored)
         {
+            // The truck bonus is added on the first entry only.
+            truckScored = true;
             //Do some math to add points to correlate with (damage * fragile * cargo * time left) for currentScore
             score = score + 10000 - (damage.currentDamage * 100);
 
@@ -85,7 +88,6 @@ public class EndScore : MonoBehaviour
                 score = score * 3;
             }
 
-            // Entering the truck trigger again adds the truck bonus once more.
             endScoreText.text = "Score: " + score.ToString("F1") + " points";
         }
     }

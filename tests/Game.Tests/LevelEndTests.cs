@@ -126,6 +126,9 @@ public class LevelEndTests
         box.transform.position = V(20); Host.Frame();
         // (20000 - 100 * 20 + 60 * 20) * 3
         Assert.Equal("Score: 57600.0 points", es.endScoreText.text);
+        box.transform.position = V(0); Host.Frame();
+        box.transform.position = V(20); Host.Frame();
+        Assert.Equal(57600f, es.score); // entering again adds nothing
     }
 
     [Fact]
