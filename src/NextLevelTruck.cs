@@ -31,10 +31,8 @@ public class NextLevelTruck : MonoBehaviour
             fakeBox.SetActive(true);
 
             truck.Move(Leaving);
-            // The scene loads immediately on the next line, so this delayed call does not get to
-            // run in the scene.
-            Invoke("LoadLevel2", 5);
-            LoadNextLevel();
+            // The next level loads 5 seconds later, once the truck has left.
+            Invoke("LoadNextLevel", 5);
 
         } else if (other.gameObject.CompareTag("Player") && winTruck == true) 
         {

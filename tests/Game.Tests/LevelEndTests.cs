@@ -219,7 +219,10 @@ public class LevelEndTests
         Assert.Equal(V(1, 1, 1), nt.transform.position);
 
         nt.winTruck = false; p.SetActive(true); Enter(p, V(1, 1, 1));
-        Assert.Equal("Level2", SceneManager.GetActiveScene().name);
         Assert.Equal(V(2, 2, 2), nt.transform.position);
+        Host.Run(4.9f);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name); // the truck leaves first
+        Host.Run(0.2f);
+        Assert.Equal("Level2", SceneManager.GetActiveScene().name);
     }
 }
