@@ -26,6 +26,16 @@ public class Window_QuestPointer : MonoBehaviour
         // arrow.
         float borderSize = 100f;
         Vector3 targetPositionScreenPoint = Camera.main.WorldToScreenPoint(targetPosition);
+        if (targetPositionScreenPoint.z < 0)
+        {
+            // Behind the camera the point comes out mirrored through the screen centre. It is
+            // turned back and pushed along that line to the screen's edge, so it gets the arrow.
+            Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            Vector3 away = centre - targetPositionScreenPoint;
+            away.z = 0f;
+            away /= Mathf.Max(Mathf.Abs(away.x) / centre.x, Mathf.Abs(away.y) / centre.y);
+            targetPositionScreenPoint = centre + away + new Vector3(0f, 0f, -targetPositionScreenPoint.z);
+        }
         
         // when the target is off screen
         if(targetPositionScreenPoint.x <= borderSize || targetPositionScreenPoint.x >= Screen.width - borderSize ||
@@ -66,10 +76,10 @@ public class Window_QuestPointer : MonoBehaviour
     private void RotatePointerTowardsTargetPosition() {
         Vector3 toPosition = targetPosition;
         Vector3 fromPosition = Camera.main.transform.position;
-        // Vector3.Angle returns an unsigned 0–180 angle, so the arrow cannot tell left from right.
-        fromPosition.z = 0f;
-        Vector3 dir = (toPosition - fromPosition).normalized;
-        float angle = Vector3.Angle(dir, transform.forward);
+        // In the camera's own axes x is right and y is up, so the signed angle of that x-y
+        // direction turns the arrow toward the target, in front of the camera or behind it.
+        Vector3 dir = Quaternion.Inverse(Camera.main.transform.rotation) * (toPosition - fromPosition);
+        float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         pointerRectTransform.localEulerAngles = new Vector3(0, 0, angle);
     }
 

@@ -199,6 +199,12 @@ namespace Game.Tests
             Assert.Same(arrow, p.GetComponent<Image>().sprite);
             Vector3 edge = cam.ScreenToWorldPoint(new Vector3(1820, 980, 10));
             Assert.Equal(new Vector3(edge.x, edge.y, 0), p.localPosition);
+            Assert.Equal(45, p.localEulerAngles.z, 3); // up and to the right
+
+            w.Show(new Vector3(1, 0.5f, -10)); // behind: no mirrored cross, the arrow at the same edge
+            Host.Frame();
+            Assert.Same(arrow, p.GetComponent<Image>().sprite);
+            Assert.Equal(new Vector3(edge.x, edge.y, 0), p.localPosition);
 
             w.Show(new Vector3(2, 1, 10));
             Host.Frame();
