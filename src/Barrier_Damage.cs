@@ -23,8 +23,13 @@ public class Barrier_Damage : MonoBehaviour
         player = playerGO.transform;
     }
 
+    bool healthChanceGiven;
+
     void GiveHealthChance()
     {
+        // A broken gate rolls for its drop once, however often it is bumped before it goes.
+        if (healthChanceGiven) return;
+        healthChanceGiven = true;
         // Range over ints excludes 3, so the drop chance is 1 in 3.
         int chance = Random.Range(0, 3);
         if (chance == 0)

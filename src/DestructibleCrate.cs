@@ -121,7 +121,6 @@ public class DestructibleCrate : MonoBehaviour
     {
         if (dangerousList != null)
         {
-            // Several matches or repeated calls can run Poof more than once in the same frame.
             foreach (GameObject t in dangerousList)
             {
                 if (collision.gameObject == t) /// If the collision object is one of the dangerous list objects
@@ -132,8 +131,14 @@ public class DestructibleCrate : MonoBehaviour
         }
     }
 
+    bool poofed;
+
     void Poof()
     {
+        // The crate only goes at the end of the frame, so later matches or contacts must not
+        // spawn the effects again.
+        if (poofed) return;
+        poofed = true;
         /// grab an instance of our smoke and star objects and 'Instantiate' them based on location upon collision
         smoke = Instantiate(smoke, transform.position, Quaternion.identity);
         stars = Instantiate(stars, transform.position, Quaternion.identity);

@@ -39,7 +39,7 @@ public class FinalBoss : MonoBehaviour
         if (bossCurrentHealth < 1 && !bossIsDead)
         {
             // The bossIsDead check runs death once. Destroy waits 3 seconds, and during that time
-            // damage still lowers health.
+            // no more damage is taken.
             bossDeath();
         }
      
@@ -48,7 +48,7 @@ public class FinalBoss : MonoBehaviour
         // about 10 frames to die.
         playerInRange = Physics.CheckSphere(transform.position, bossRange, whatIsPlayer);
 
-        if (playerInRange)
+        if (playerInRange && !bossIsDead)
         {
             bossAttack();
         }
@@ -57,7 +57,7 @@ public class FinalBoss : MonoBehaviour
 
     public void OnCollisionEnter(Collision collider)
     {
-        if (collider.gameObject.CompareTag("Player"))
+        if (collider.gameObject.CompareTag("Player") && !bossIsDead)
         {
             bossAttack();
         }
