@@ -152,7 +152,7 @@ public class Type4_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = true;
-                destPoint--;
+                destPoint = Mathf.Max(destPoint - 1, 0);
             }
             // Midsection, traversed route once already
             else if (destPoint < points.Length-1 && destPoint > 0 && onceTraversed)
@@ -166,7 +166,7 @@ public class Type4_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = false;
-                destPoint++;
+                destPoint = Mathf.Min(destPoint + 1, points.Length - 1);
             }
         }
     }

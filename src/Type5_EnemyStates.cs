@@ -141,7 +141,7 @@ public class Type5_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = true;
-                destPoint--;
+                destPoint = Mathf.Max(destPoint - 1, 0);
             }
             // Midsection, traversed route once already
             else if (destPoint < points.Length-1 && destPoint > 0 && onceTraversed)
@@ -155,7 +155,7 @@ public class Type5_EnemyStates : MonoBehaviour
             {
                 NMAgent.destination = points[destPoint].position;
                 onceTraversed = false;
-                destPoint++;
+                destPoint = Mathf.Min(destPoint + 1, points.Length - 1);
             }
         }
     }
