@@ -9,9 +9,6 @@ public class PlayerTests
     static void Tap(KeyCode k) { Host.Press(k); Host.Frame(); Host.Release(k); }
     static void At(Component c, float x, float y = 0) { c.transform.position = V(x, y); Host.Frame(); }
 
-    // The damageable player, with the damage bar's Animator that Damage pulses.
-    static Damage Dmg() => World.Player(Vector3.zero);
-
     [Fact]
     public void V2MovesOnGroundAlongCameraJumpsAndLands()
     {
@@ -152,7 +149,7 @@ public class PlayerTests
         World.Load("Level1", () =>
         {
             World.Audio("Roll of Tape", "Negative", "LoseSong");
-            d = Dmg();
+            d = World.Player(Vector3.zero);
             (d.happyFace, d.neutralFace, d.sadFace, d.distressedFace) = (f[0], f[1], f[2], f[3]);
             tape = World.Box("Tape", "Tape", Vector3.zero, 1, true);
             frag = World.Box("F", "Fragile", V(10), 1, true);
@@ -201,7 +198,7 @@ public class PlayerTests
         Damage d = null;
         World.Load("Level1", () =>
         {
-            d = Dmg();
+            d = World.Player(Vector3.zero);
             d.gameObject.AddComponent<Velocity_Damage>();
             World.Box("Soft", "Soft", V(100));
             World.Box("Floor", "Ground", V(200));
@@ -234,7 +231,7 @@ public class PlayerTests
         Damage d = null;
         World.Load("Level1", () =>
         {
-            d = Dmg();
+            d = World.Player(Vector3.zero);
             d.gameObject.AddComponent<FellOnMeDamage>();
             World.Box("Crate", "Untagged", V(0, 1.1f)).AddComponent<Rigidbody>().velocity = V(0, -10);
             World.Box("Slow", "Untagged", V(0, -1.1f)).AddComponent<Rigidbody>().velocity = V(0, 2);
@@ -287,7 +284,7 @@ public class PlayerTests
         World.Load("Level1", () =>
         {
             World.Audio("Tape Station");
-            d = Dmg();
+            d = World.Player(Vector3.zero);
             World.Box("Station", "Untagged", Vector3.zero).AddComponent<TapeStation>().damage = d;
         });
         Host.Frame();
