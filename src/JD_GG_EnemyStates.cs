@@ -285,7 +285,7 @@ public class JD_GG_EnemyStates : MonoBehaviour
     public void GrowLittleBuddy()
     {
         // The little buddy takes on this drone's own scale.
-        LittleBuddy.transform.localScale = this.transform.localScale * 1;
+        LittleBuddy.transform.localScale = this.transform.localScale;
     }
 
     public int RandomInt()

@@ -44,8 +44,6 @@ public class Truck_Win : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
-        var KeyFound = HUDManager.GetComponent<HUD_Manager>().keyFound;
-        
         if (other.gameObject.CompareTag("Player") && winTruck == false) 
         {
             // Without the key, touching the truck does nothing but log.
